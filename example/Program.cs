@@ -103,12 +103,13 @@ public static class Program
 	public static void Command(string line)
 	{
 		var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		var all = string.Join(" ", w);
 		var rest = string.Join(" ", w.Skip(1));
 		float v = 0;
 		bool number = w.Length > 1 && float.TryParse(w[^1], NumberStyles.Float, CultureInfo.InvariantCulture, out v);
-		if (keys.Contains(string.Join(" ", w)))
+		if (keys.Contains(all))
 		{
-			Input.Press(string.Join(" ", w));
+			Input.Press(all);
 			Frame(null);
 			return;
 		}

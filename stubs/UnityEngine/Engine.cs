@@ -26,8 +26,8 @@ namespace UnityEngine
 			if (Time.timeScale > 0)
 			{
 				Each("FixedUpdate");
-				foreach (var body in GameObject.all.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody>()).ToList())
-					if (body != null && !body.isKinematic)
+				foreach (var body in Object.FindObjectsOfType<Rigidbody>(false))
+					if (!body.isKinematic)
 						body.transform.position += body.velocity * Time.deltaTime;
 			}
 			events?.Invoke();
@@ -50,7 +50,7 @@ namespace UnityEngine
 		// Each behaviour active in the hierarchy gets Start once, before its first update.
 		static void Each(string method)
 		{
-			foreach (var b in GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
+			foreach (var b in Object.FindObjectsOfType<MonoBehaviour>(false))
 			{
 				if (!b.gameObject.activeInHierarchy)
 					continue;
