@@ -125,8 +125,8 @@ public static class Program
 				for (int i = 0; i < Math.Round(v / Engine.step); i++)
 					Frame(null);
 				return;
-			case "trigger" or "collide" when w.Length == 3 && Find(w[1], true) is GameObject a && Find(w[2], true) is GameObject b:
-				Frame(() => a.SendMessage(w[0] == "trigger" ? "OnTriggerEnter" : "OnCollisionEnter", w[0] == "trigger" ? b.GetComponent<Collider>() : new Collision(b)));
+			case "trigger" or "leave" or "collide" when w.Length == 3 && Find(w[1], true) is GameObject a && Find(w[2], true) is GameObject b:
+				Frame(() => a.SendMessage(w[0] == "collide" ? "OnCollisionEnter" : w[0] == "trigger" ? "OnTriggerEnter" : "OnTriggerExit", w[0] == "collide" ? new Collision(b) : b.GetComponent<Collider>()));
 				return;
 			case "click" when w.Length >= 2 && w.Length <= 3 && clicks.Contains(w[1]) && GameObject.FindGameObjectWithTag("Menu") is GameObject menu:
 				Frame(() => menu.SendMessage(w[1], w.ElementAtOrDefault(2)));

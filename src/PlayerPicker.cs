@@ -23,4 +23,10 @@ public class PlayerPicker : MonoBehaviour {
         }
 
     }
+
+    private void OnTriggerExit(Collider other) {
+		// What leaves the picker is out of reach.
+		if(Player.GetComponent<Player>().pickedObject == other.gameObject)
+            Player.GetComponent<Player>().pickedObject = null;
+    }
 }

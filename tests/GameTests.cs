@@ -92,6 +92,8 @@ public class GameTests
 		var apple = Program.Find("apple", true);
 		Do("space", "wait 0.3");
 		Assert.False(player.GetComponent<Player>().somethingPicked);
+		Do("trigger Picker apple", "leave Picker apple", "space", "wait 0.3");
+		Assert.Null(apple.transform.parent);
 
 		Do("axis Horizontal 1", "wait 0.1", "axis Horizontal 0", "space", "trigger Picker apple", "wait 0.3");
 		Assert.Same(player.transform, apple.transform.parent);

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine, not Unity itself: the frame loop, time, input, scenes, physics bodies,
-// sound and UI that src/ uses. No renderer, gravity or collision detection: contacts come from the host.
+// sound and UI that src/ uses; contacts come from the host.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -136,7 +136,7 @@ namespace UnityEngine
 	{
 		public Vector3 velocity;
 		public bool isKinematic;
-		public bool useGravity = true;
+		public bool useGravity;
 
 		// With a mass of 1 an impulse and a velocity change both add to the velocity.
 		public void AddForce(Vector3 force, ForceMode mode)

@@ -108,7 +108,6 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
-		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 
 		public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
