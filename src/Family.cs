@@ -65,10 +65,9 @@ public class Family : MonoBehaviour {
 				FrustationUpdate();
                 StartCoroutine(EmojiDisplay("happy"));
 				StartCoroutine(changeName(givenObject));
-				// Any liked or disliked delivery ends the current round and queues the next
-				// request.
+				// A liked or disliked delivery ends the active request and queues the next one.
+				GM.GetComponent<GameManager>().requestCompleted |= GM.GetComponent<GameManager>().countDownTimer;
 				GM.GetComponent<GameManager>().countDownTimer = false;
-				GM.GetComponent<GameManager>().requestCompleted = true;
 				
 			}
 		}
@@ -90,8 +89,8 @@ public class Family : MonoBehaviour {
                 	StartCoroutine(LoseGame());
                 }
                 StartCoroutine(changeName(givenObject));
+				GM.GetComponent<GameManager>().requestCompleted |= GM.GetComponent<GameManager>().countDownTimer;
 				GM.GetComponent<GameManager>().countDownTimer = false;
-				GM.GetComponent<GameManager>().requestCompleted = true;
                 
 			}
 		}

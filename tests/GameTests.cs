@@ -147,7 +147,8 @@ public class GameTests
 	public void TheCheckerIgnoresWhatIsNotPickableAndLikesStopAtZero()
 	{
 		Do("wait 0.2");
-		var f = Seated[0];
+		// Whose like no seated member dislikes.
+		var f = Seated.First(m => Seated.All(o => o.dislikes[0] != m.likes[0]));
 		Program.Find(f.likes[0], true).tag = "Untagged";
 		Do("trigger Checker " + f.likes[0]);
 		Assert.All(Seated, m => Assert.Equal(10, Bar(m)));
@@ -157,6 +158,9 @@ public class GameTests
 		Program.Find(f.likes[0], true).tag = "Pickable";
 		Do(Enumerable.Repeat("trigger Checker " + f.likes[0], 5).Append("trigger Checker " + f.dislikes[0]).ToArray());
 		Assert.Equal(3, Bar(f));
+		// No request was active, so none queued one.
+		Do("wait 3.2");
+		Assert.Single(output.ToString().Split("grito")[1..]);
 	}
 
 	[Fact]
