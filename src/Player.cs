@@ -139,10 +139,10 @@ public class Player : MonoBehaviour {
 				if (pickedObject.tag == "Family") {
 					// Removing the joint frees a family member to be carried; it is never
 					// restored.
-					Destroy (pickedObject.gameObject.GetComponent<ConfigurableJoint> ());
+					Destroy (pickedObject.GetComponent<ConfigurableJoint> ());
 				}
 				audioSource.PlayOneShot (hit, 1);
-				GM.GetComponent<GameManager> ().DisplayObjectPicked (pickedObject.gameObject.name);
+				GM.GetComponent<GameManager> ().DisplayObjectPicked (pickedObject.name);
 				pickedObjectTextBox.SetActive(true);
 				// Shrinking the player's collider keeps it from overlapping the carried object
 				// held above.

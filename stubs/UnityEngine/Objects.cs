@@ -76,7 +76,6 @@ namespace UnityEngine
 			AddComponent<Transform>();
 		}
 
-		public GameObject gameObject => this;
 		public Transform transform => (Transform)components[0];
 		public bool activeInHierarchy => activeSelf && (transform.p == null || transform.p.gameObject.activeInHierarchy);
 
