@@ -39,19 +39,19 @@ public class GameManager : MonoBehaviour {
 
         // Copying to a list and removing each pick seats distinct characters; characters needs at
         // least as many entries as seats.
-        List<GameObject> aux2 = new List<GameObject>(characters);
+        List<GameObject> unseated = new List<GameObject>(characters);
         
 		for(int i = 0; i < seats.Length; i++)
 		{
-            int j = Random.Range(0, aux2.Count);
-			GameObject character = Instantiate(aux2[j], seats[i].transform.position, Quaternion.identity);
+            int j = Random.Range(0, unseated.Count);
+			GameObject character = Instantiate(unseated[j], seats[i].transform.position, Quaternion.identity);
 			
 
 			// Strips the prefab-variant clone suffix so the name matches the strings used in likes
 			// and dislikes.
 			character.name = character.name.Replace(" Variant(Clone)", " ");
 
-            aux2.RemoveAt(j);
+            unseated.RemoveAt(j);
 		}
         seatedCharacters = GameObject.FindGameObjectsWithTag("Family");
 
