@@ -25,7 +25,7 @@ public class Player : MonoBehaviour {
 
     public GameObject pickedObject;
 
-	Rigidbody rbaux;
+	Rigidbody pickedBody;
 	
 	Vector3 movement;
 
@@ -72,9 +72,9 @@ public class Player : MonoBehaviour {
 				LeaveObject();
 
 				
-				// LeaveObject clears pickedObject but keeps rbaux, so the throw still reaches the
+				// LeaveObject clears pickedObject but keeps pickedBody, so the throw still reaches the
 				// released body; movement is the last input direction, zero if none was given.
-				rbaux.AddForce(movement * throwingForce, ForceMode.Impulse); 
+				pickedBody.AddForce(movement * throwingForce, ForceMode.Impulse); 
 			}
 		}
 		
@@ -120,8 +120,8 @@ public class Player : MonoBehaviour {
 	{
 		somethingPicked = false;
 		pickedObject.transform.parent = null;
-        rbaux.isKinematic = false;
-        rbaux.useGravity = true;
+        pickedBody.isKinematic = false;
+        pickedBody.useGravity = true;
         // Restores the collider radius shrunk while carrying.
         GetComponent<CapsuleCollider>().radius = 0.5f;
         pickedObject = null;
@@ -148,11 +148,11 @@ public class Player : MonoBehaviour {
 				// held above.
 				GetComponent<CapsuleCollider>().radius = .2f;
 				somethingPicked = true;
-				rbaux = pickedObject.GetComponent<Rigidbody>();
+				pickedBody = pickedObject.GetComponent<Rigidbody>();
 				// Kinematic without gravity lets the object ride as a child of the player instead
 				// of falling away.
-				rbaux.isKinematic = true;
-				rbaux.useGravity = false;
+				pickedBody.isKinematic = true;
+				pickedBody.useGravity = false;
 				pickedObject.transform.parent = transform;
 				// Lifts the held object one unit above where it was picked up.
 				pickedObject.transform.position = pickedObject.transform.position + new Vector3(0,1,0);
